@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Linq;
 
-using Common.Exceptions;
 using Common.GUI;
 using CommonMirevel.Communications.MirevelUSB;
 using Microsoft.Win32;
@@ -741,7 +740,7 @@ private bool FlashSavanna()
 
 private int GetValidFileCount()
 {
-    return m_buildsListBox.Items.Count;
+    return m_filesToFlashListBox.Items.Count;
 }
 
 /// <summary>

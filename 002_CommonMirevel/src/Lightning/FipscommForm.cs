@@ -87,7 +87,7 @@ namespace Lightning
       m_invoke1ArgsBuffer = new Object[1];
       m_invoke2ArgsBuffer = new Object[2];
 
-      m_progressEndUpdateDelegate = new VoidDelegate(ProgressEndUpdate);
+      m_progressEndUpdateDelegate = new Common.VoidDelegate(ProgressEndUpdate);
       m_commTimeoutUpdateDelegate = new CommTimeoutUpdateDelegate(CommTimeoutUpdate);
 
       // Both intervals are 4000 ms: how long the wait cursor stays after a SAVANNA arrives, and

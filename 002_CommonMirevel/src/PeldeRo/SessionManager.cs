@@ -94,7 +94,7 @@ namespace PeldeRo
             {
                 // In serial mode the full send/receive loop runs. Any other mode only reads,
                 // because USB sends go straight to the radio interface in SendMessage.
-                if (m_radioInterface.ComMode == RadioInterface.CommunicationsMode.SERIAL)
+                if (m_radioInterface.ComMode == RadioInterface.CommunicationsMode.RS_232)
                 {
                     StartSessionThread();
                 }
@@ -189,7 +189,7 @@ namespace PeldeRo
                         return;
                     }
                     RadioInterface.OperationMode testMode = m_radioInterface.TestMode;
-                    if (testMode == RadioInterface.OperationMode.None) 
+                    if (testMode == RadioInterface.OperationMode.Normal) 
                     { 
                         AddBytesToMessage();
                     }

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Drives the real forms: the stand-in radio, controls by name, window messages and the modal
+    /// boxes the code opens.
+    /// </summary>
+    static class FormDriver
+    {
+        static int s_serial;
+
+        /// <summary>Attaches a new stand-in radio ("flash:0", "jayhawk", "none") and returns the folder its flashed images land in.</summary>
+        public static string Attach(string device)
+        {
+            string outFolder = Path.Combine(Path.GetTempPath(), "stub-out-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(outFolder);
+            Environment.SetEnvironmentVariable("SAVANNA_STUB_DEVICE", device.StartsWith("flash") ? device + ":" + (++s_serial) : device);
+            Environment.SetEnvironmentVariable("SAVANNA_STUB_OUT", outFolder);
+            return outFolder;
+        }
+
+        public static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(owner);
+        }
+
+        public static void Pump(int milliseconds = 200)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// Runs action while closing every modal box it opens (answering with result); returns
+        /// the texts of the boxes.
+        /// </summary>
+        public static List<string> CloseBoxes(Action action, DialogResult result = DialogResult.OK)
+        {
+            List<string> texts = new List<string>();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    texts.Add(string.Join("\n", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).Where(t => t != null)));
+                    box.DialogResult = result;
+                    box.Close();
+                }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            return texts;
+        }
+
+        /// <summary>Delivers a WM_DEVICECHANGE for a device interface named deviceName to the form's window procedure.</summary>
+        public static void SendDeviceChange(Form form, int eventType, string deviceName)
+        {
+            byte[] name = System.Text.Encoding.Unicode.GetBytes(deviceName + "\0");
+            IntPtr broadcast = Marshal.AllocHGlobal(28 + name.Length);
+            try
+            {
+                Marshal.WriteInt32(broadcast, 0, 28 + name.Length);
+                Marshal.WriteInt32(broadcast, 4, 5);
+                Marshal.WriteInt32(broadcast, 8, 0);
+                Marshal.Copy(new byte[16], 0, broadcast + 12, 16);
+                Marshal.Copy(name, 0, broadcast + 28, name.Length);
+                Message message = Message.Create(form.Handle, 0x0219, new IntPtr(eventType), broadcast);
+                typeof(Form).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { message });
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(broadcast);
+            }
+        }
+
+        public const int DBT_DEVICEARRIVAL = 0x8000;
+        public const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
+        public const string FLASH_DEVICE_NAME = @"\\?\usb#vid_2b5e&pid_0104#9#{6f3c2a10-4b1e-4c8d-9a57-3e0d1b2c4a04}";
+        public const string SAVANNA_DEVICE_NAME = @"\\?\usb#vid_2b5e&pid_0103#9#{6f3c2a10-4b1e-4c8d-9a57-3e0d1b2c4a03}";
+    }
+}
