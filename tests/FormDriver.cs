@@ -62,7 +62,8 @@ namespace Tests
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
                     texts.Add(string.Join("\n", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).Where(t => t != null)));
+                        .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box))
+                        .Concat(box.Controls.Cast<Control>().Select(c => c.Text)).Where(t => t != null)));
                     box.DialogResult = result;
                     box.Close();
                 }

@@ -56,7 +56,7 @@ namespace Lightning
                     assemblypath = assemblypath.Substring(0, assemblypath.LastIndexOf("\\"));
                 }
                 // Quoted so an install folder containing spaces reaches PnPutil as one argument.
-                string driverpath = "\"" + assemblypath + "\\Drivers\\SYDERIOFlashUSB.inf\"";
+                string driverpath = "\"" + assemblypath + "\\Drivers\\MirevelFlashUSB.inf\"";
                 DriverInstall(driverpath);
             }
             catch (Exception)

@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using static Tests.FormDriver;
+
+namespace Tests
+{
+    public class LightningTests
+    {
+        /// <summary>Opens Lightning as Program.Main does, with the form as Program.MainWin.</summary>
+        static Lightning.MainForm Open()
+        {
+            var form = new Lightning.MainForm(new List<string>());
+            typeof(Lightning.MainForm).Assembly.GetType("Lightning.Program").GetField("MainWin").SetValue(null, form);
+            form.Show();
+            Pump();
+            return form;
+        }
+
+        /// <summary>Writes a .bk package: radio.info naming radioType and the given images.</summary>
+        static string Package(string radioType, params string[] images)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bk");
+            using (ZipArchive archive = ZipFile.Open(path, ZipArchiveMode.Create))
+            {
+                using (StreamWriter writer = new StreamWriter(archive.CreateEntry("radio.info").Open()))
+                    writer.Write(radioType + "\r\n");
+                foreach (string image in images)
+                    using (Stream stream = archive.CreateEntry(image).Open())
+                        stream.Write(new byte[] { 1, 2, 3, (byte)image[0] }, 0, 4);
+            }
+            return path;
+        }
+
+        static string[] Items(Control form, string listName)
+        {
+            return Find<ListBox>(form, listName).Items.Cast<object>().Select(item => item.ToString()).ToArray();
+        }
+
+        static List<string> Start(Control form, DialogResult answer = DialogResult.OK)
+        {
+            return CloseBoxes(() => Find<Button>(form, "m_startButton").PerformClick(), answer);
+        }
+
+        [Fact]
+        public void StartShowsTheRadioTabWithTheAttachedRadioReady()
+        {
+            Attach("flash:0");
+            using (var form = Open())
+            {
+                Assert.Equal("Flash Update - Lightning 2.2.7", form.Text);
+                TabControl tabs = Find<TabControl>(form, "m_mainTabControl");
+                Assert.Equal(new[] { "Radio" }, tabs.TabPages.Cast<TabPage>().Select(page => page.Text));
+                Assert.True(Find<Button>(form, "m_startButton").Enabled);
+            }
+        }
+
+        [Fact]
+        public void StatusStripShowsTheDeviceSearch()
+        {
+            Attach("none");
+            var form = new Lightning.MainForm(new List<string>());
+            typeof(Lightning.MainForm).Assembly.GetType("Lightning.Program").GetField("MainWin").SetValue(null, form);
+            var status = (ToolStripStatusLabel)Find<StatusStrip>(form, "statusStrip1").Items["m_appToolStripStatusLabel"];
+            List<string> shown = new List<string>();
+            status.TextChanged += (s, e) => shown.Add(status.Text);
+            using (form)
+            {
+                form.Show();
+                Pump(1000);
+                Assert.Equal(new[] { "Searching for supported devices...", "" }, shown);
+            }
+        }
+
+        [Fact]
+        public void TypedPackageListsItsImagesSortedWithTheTarget()
+        {
+            Attach("none");
+            using (var form = Open())
+            {
+                Find<TextBox>(form, "m_file1TextBox").Text = Package("Mobile", "b.jimage", "a.jimage", "notes.txt");
+
+                Assert.Equal(new[] { "a.jimage", "b.jimage" }, Items(form, "m_subFiles"));
+                Assert.Equal("Mobile", Find<Label>(form, "m_targetTextBox").Text);
+            }
+        }
+
+        [Fact]
+        public void MissingPackageOrUnknownRadioTypeShowsTheErrorBox()
+        {
+            Attach("none");
+            using (var form = Open())
+            {
+                TextBox path = Find<TextBox>(form, "m_file1TextBox");
+                List<string> boxes = CloseBoxes(() => path.Text = "/nonexistent/package.bk");
+                Assert.Contains(boxes, text => text.Contains("/nonexistent/package.bk does not exist"));
+
+                boxes = CloseBoxes(() => path.Text = Package("Walkie-Talkie", "a.jimage"));
+                Assert.Contains(boxes, text => text.Contains("Walkie-Talkie is not recoginized as a valid Radio Type"));
+                Assert.Empty(Items(form, "m_subFiles"));
+            }
+        }
+
+        [Fact]
+        public void StartFlashesEveryImageOfThePackageAndShowsSuccess()
+        {
+            string flashed = Attach("flash:1");
+            using (var form = Open())
+            {
+                Find<TextBox>(form, "m_file1TextBox").Text = Package("Mobile", "b.jimage", "a.jimage");
+                Assert.Empty(Start(form));
+
+                Assert.Equal(new[] { "a.jimage", "b.jimage" }, Directory.GetFiles(flashed).Select(Path.GetFileName).OrderBy(s => s));
+                Assert.Equal(new byte[] { 1, 2, 3, (byte)'b' }, File.ReadAllBytes(Path.Combine(flashed, "b.jimage")));
+                Assert.Equal(0, form.GetReturnApplicationCode());
+                Assert.True(Find<Label>(form, "m_successTextBox").Visible);
+                Assert.Contains(Items(form, "m_eventLogListBox"), line => line == "File [a.jimage] was successfully flashed.");
+            }
+        }
+
+        [Fact]
+        public void PackageForAnotherRadioTypeIsRefusedAsIncompatible()
+        {
+            string flashed = Attach("flash:1");
+            using (var form = Open())
+            {
+                Find<TextBox>(form, "m_file1TextBox").Text = Package("Portable", "a.jimage");
+                List<string> boxes = Start(form);
+
+                Assert.Contains(boxes, text => text.Contains("The attached radio/device is not a Portable."));
+                Assert.Equal((int)Lightning.MainForm.Error.INCOMPATIBLE_TARGET, form.GetReturnApplicationCode());
+                Assert.Empty(Directory.GetFiles(flashed));
+            }
+        }
+
+        [Fact]
+        public void StartWithoutAPackageReportsMissingInputFiles()
+        {
+            Attach("flash:0");
+            using (var form = Open())
+            {
+                List<string> boxes = Start(form);
+
+                Assert.Contains(boxes, text => text.Contains("Please select at least one file to flash."));
+                Assert.Equal((int)Lightning.MainForm.Error.INPUT_FILES, form.GetReturnApplicationCode());
+            }
+        }
+
+        [Fact]
+        public void PackageChangedOnDiskIsNotFlashedWhenDeclined()
+        {
+            string flashed = Attach("flash:0");
+            using (var form = Open())
+            {
+                string package = Package("Portable", "a.jimage");
+                Find<TextBox>(form, "m_file1TextBox").Text = package;
+                File.AppendAllText(package, "changed");
+                List<string> boxes = Start(form, DialogResult.No);
+
+                Assert.Contains(boxes, text => text.Contains("Zip file has changed on disk since selected"));
+                Assert.Equal((int)Lightning.MainForm.Error.RADIO_FLASH_INITIALIZATION, form.GetReturnApplicationCode());
+                Assert.Empty(Directory.GetFiles(flashed));
+            }
+        }
+
+        [Fact]
+        public void StopDuringTheFirstImageLeavesTheFlashIncomplete()
+        {
+            string flashed = Attach("flash:0");
+            using (var form = Open())
+            {
+                Find<TextBox>(form, "m_file1TextBox").Text = Package("Portable", "a.jimage", "b.jimage");
+                var field = form.GetType().GetField("m_getProgressMaxDelegate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var showMax = (SavannaFlashDLLWrapper.SavannaFlashDLLProxy.ProgressDelegate)field.GetValue(form);
+                field.SetValue(form, new SavannaFlashDLLWrapper.SavannaFlashDLLProxy.ProgressDelegate(max => { showMax(max); Find<Button>(form, "m_stopButton").PerformClick(); }));
+                List<string> boxes = Start(form);
+
+                Assert.Equal(new[] { "a.jimage" }, Directory.GetFiles(flashed).Select(Path.GetFileName));
+                Assert.Contains(boxes, text => text.Contains("One or more files could not be flashed successfully."));
+                Assert.Equal((int)Lightning.MainForm.Error.RADIO_FLASH_INCOMPLETE, form.GetReturnApplicationCode());
+            }
+        }
+
+        [Fact]
+        public void HelpMenuExplainsFlashModeAndShowsTheAboutBox()
+        {
+            Attach("none");
+            using (var form = Open())
+            {
+                ToolStripMenuItem help = (ToolStripMenuItem)Find<MenuStrip>(form, "menuStrip1").Items["fileToolStripMenuItem"];
+                List<string> boxes = CloseBoxes(() => help.DropDownItems["m_helpPlacingTheRadioInFlashModeToolStripMenuItem"].PerformClick());
+                Assert.Contains(boxes, text => text.Contains("While pressing the PTT button, power up the radio."));
+
+                boxes = CloseBoxes(() => help.DropDownItems["m_helpAboutToolStripMenuItem"].PerformClick());
+                Assert.Contains(boxes, text => text.Contains("Lightning") && text.Contains("2.2.7") && text.Contains("Copyright 2023"));
+            }
+        }
+
+        [Fact]
+        public void EventLogClearEmptiesTheLog()
+        {
+            Attach("flash:0");
+            using (var form = Open())
+            {
+                Find<TextBox>(form, "m_file1TextBox").Text = Package("Portable", "a.jimage");
+                Start(form);
+                Assert.NotEmpty(Items(form, "m_eventLogListBox"));
+
+                Find<ListBox>(form, "m_eventLogListBox").ContextMenuStrip.Items["m_eventLogClearToolStripMenuItem"].PerformClick();
+                Assert.Empty(Items(form, "m_eventLogListBox"));
+            }
+        }
+
+        [Fact]
+        public void FlashModeRadioArrivalAndRemovalRerunDetection()
+        {
+            Attach("none");
+            using (var form = Open())
+            {
+                Button start = Find<Button>(form, "m_startButton");
+                Assert.False(start.Enabled);
+
+                Attach("flash:0");
+                SendDeviceChange(form, DBT_DEVICEARRIVAL, FLASH_DEVICE_NAME);
+                Assert.True(start.Enabled);
+
+                Attach("none");
+                SendDeviceChange(form, DBT_DEVICEREMOVECOMPLETE, FLASH_DEVICE_NAME);
+                Assert.False(start.Enabled);
+            }
+        }
+    }
+}
