@@ -233,5 +233,25 @@ namespace Tests
                 Assert.False(start.Enabled);
             }
         }
+    
+        [Fact]
+        public void NetworkModeSavannaGoesToTheFipscomSide()
+        {
+            Attach("none");
+            using (var form = Open())
+            {
+                var fipscom = Field<Lightning.FipscommForm>(form, "m_fipscommForm");
+                var manager = Field<CommonMirevel.Communications.CommManager>(fipscom, "m_commManager");
+                var status = Find<StatusStrip>(form, "statusStrip1").Items["m_appToolStripStatusLabel"];
+
+                SendDeviceChange(form, DBT_DEVICEARRIVAL, SAVANNA_DEVICE_NAME);
+                Assert.True(manager.IsSupportedDeviceFound());
+                Assert.Equal(Cursors.WaitCursor, fipscom.Cursor);
+                Assert.Equal("Setting up the plugged in device's network interface...", status.Text);
+
+                SendDeviceChange(form, DBT_DEVICEREMOVECOMPLETE, SAVANNA_DEVICE_NAME);
+                Assert.False(manager.IsSupportedDeviceFound());
+            }
+        }
     }
 }

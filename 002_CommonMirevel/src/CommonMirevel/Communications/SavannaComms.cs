@@ -25,6 +25,9 @@ namespace CommonMirevel.Communications
 		public const string STRING_SUBNET_MASK = "255.255.255.0";
 		public const string STRING_NET_ADAPTER_DESC = "NDIS";
 
+		/// <summary>Application setting that overrides the radio's address.</summary>
+		public const string SETTING_RADIO_IP_ADDRESS = "SavannaRadioIPAddress";
+
 		#endregion
 
 		#region Private data fields
@@ -59,6 +62,16 @@ namespace CommonMirevel.Communications
             m_sendQLock = new object();
         }
 
+
+        #endregion
+        #region Properties
+
+        /// <summary>The radio's address: the SavannaRadioIPAddress application setting, else
+        /// STRING_RADIO_IP_ADDRESS.</summary>
+        public static string RadioIPAddress
+        {
+            get { return System.Configuration.ConfigurationManager.AppSettings[SETTING_RADIO_IP_ADDRESS] ?? STRING_RADIO_IP_ADDRESS; }
+        }
 
         #endregion
         #region Methods

@@ -206,7 +206,7 @@ namespace CommonMirevel.Communications
 				{
 					m_tcpClient = new TcpClient();
 					m_tcpClient.NoDelay = true;
-					m_tcpClient.Connect(SavannaComms.STRING_RADIO_IP_ADDRESS, SavannaComms.IP_PORT);
+					m_tcpClient.Connect(SavannaComms.RadioIPAddress, SavannaComms.IP_PORT);
 					isConnected = m_tcpClient.Connected;
 					if (isConnected)
 					{
@@ -248,7 +248,7 @@ namespace CommonMirevel.Communications
 				Disconnect();
 
 				m_monitoringTcpClient = new TcpClient();
-				m_monitoringTcpClient.Connect(SavannaComms.STRING_RADIO_IP_ADDRESS, SavannaComms.IP_PORT);
+				m_monitoringTcpClient.Connect(SavannaComms.RadioIPAddress, SavannaComms.IP_PORT);
 				isClientConnected = m_monitoringTcpClient.Connected;
 				if (isClientConnected)
 				{

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using CommonMirevel.Communications;
+using CommonMirevel.Communications.MirevelUSB;
+using Xunit;
+
+namespace Tests
+{
+    public class CommManagerTests
+    {
+        /// <summary>A FIPSCOM update as the Lightning FIPSCOM page runs it, answering timeouts as it does.</summary>
+        sealed class Update : IDisposable
+        {
+            public readonly Form Form = new Form();
+            public readonly CommManager Manager;
+            public readonly List<int> Progress = new List<int>();
+            public int Maximum = -1;
+            public readonly ManualResetEvent Ended = new ManualResetEvent(false);
+
+            public Update()
+            {
+                Manager = new CommManager(Form);
+                Manager.OnProgressStartEvent += (s, e) => Maximum = e.MaxValue;
+                Manager.OnProgressEvent += (s, e) => Progress.Add(e.ProgressValue);
+                Manager.OnProgressEndEvent += (s, e) => Ended.Set();
+                Manager.OnCommTimeoutEvent += (s, e) =>
+                {
+                    Manager.FipscomUpdateTimeout();
+                    if (Manager.CommState == CommManager.State.ERROR)
+                        Ended.Set();
+                };
+                Manager.SetCommDeviceType(USBDevice.DeviceType.SAVANNA);
+                // Set addressing runs (and fails without WMI) half a second after the type is set.
+                Thread.Sleep(800);
+            }
+
+            public string Run(string file)
+            {
+                Assert.True(Manager.Connect());
+                Manager.StartTransfer(CommManager.Transfer.FIPSCOMM_DOWNLOAD, file, null);
+                Assert.True(Ended.WaitOne(20000));
+                Manager.Disconnect();
+                string reason = null;
+                return Manager.IsFipscomUpdateSuccess(ref reason) ? null : reason;
+            }
+
+            public void Dispose()
+            {
+                Manager.Disconnect();
+                Form.Dispose();
+            }
+        }
+
+        [Theory]
+        [InlineData("cace")]
+        [InlineData("16k")]
+        [InlineData("32k")]
+        public void FipscomFileIsUpdatedWithProgress(string kind)
+        {
+            string file = kind == "cace" ? SavannaRadio.CaceFile(Enumerable.Range(0, 300).Select(i => (byte)i).ToArray())
+                                         : SavannaRadio.LegacyFile(kind == "16k" ? 16 * 1024 : 32 * 1024);
+            using (new SavannaRadio())
+            using (Update update = new Update())
+            {
+                Assert.Null(update.Run(file));
+                int blocks = kind == "cace" ? 3 : (kind == "16k" ? 128 : 256);
+                Assert.Equal(blocks, update.Maximum);
+                Assert.Equal(Enumerable.Range(1, blocks), update.Progress);
+            }
+        }
+
+        [Fact]
+        public void ReportFlashFileTypeTellsEachKind()
+        {
+            using (Form form = new Form())
+            {
+                CommManager manager = new CommManager(form);
+                Assert.Equal(FlashFileType.CACE, manager.ReportFlashFileType(SavannaRadio.CaceFile(new byte[] { 1, 2, 3 })));
+                Assert.Equal(FlashFileType.LEGACY_16K, manager.ReportFlashFileType(SavannaRadio.LegacyFile(16 * 1024)));
+                Assert.Equal(FlashFileType.LEGACY_32K, manager.ReportFlashFileType(SavannaRadio.LegacyFile(32 * 1024)));
+                Assert.Equal(FlashFileType.UNKNOWN, manager.ReportFlashFileType(SavannaRadio.LegacyFile(1000)));
+                Assert.Equal(FlashFileType.UNKNOWN, manager.ReportFlashFileType("/nonexistent.bkf"));
+            }
+        }
+
+        [Fact]
+        public void FileThatDoesNotCheckOutIsRefusedWithTheReason()
+        {
+            byte[] data = Enumerable.Range(0, 200).Select(i => (byte)(i * 3)).ToArray();
+            using (new SavannaRadio())
+            using (Update update = new Update())
+            {
+                Assert.Equal("the file is not a valid FIPSCOM update", update.Run(SavannaRadio.CaceFile(data, headerHash: new byte[32])));
+
+                update.Ended.Reset();
+                Assert.Equal("the radio rejected the file's signature", update.Run(SavannaRadio.CaceFile(data, r: new byte[32])));
+            }
+        }
+
+        [Fact]
+        public void RadioThatStopsAnsweringEndsInTheTimeoutError()
+        {
+            using (new SavannaRadio("--hang-up-after 2"))
+            using (Update update = new Update())
+            {
+                Assert.Equal("the radio stopped answering", update.Run(SavannaRadio.CaceFile(new byte[400])));
+                Assert.Equal(CommManager.State.ERROR, update.Manager.CommState);
+                Assert.Equal(new[] { 1 }, update.Progress);
+            }
+        }
+
+        [Fact]
+        public void SavannaLinkSendsAFramedMessageAndMonitorsTheTraffic()
+        {
+            using (new SavannaRadio())
+            {
+                RadioComms radio = new RadioComms(), monitor = new RadioComms();
+                List<byte[]> replies = new List<byte[]>(), monitored = new List<byte[]>();
+                radio.OnMessageReceivedEvent += (s, e) => { lock (replies) replies.Add((byte[])e.Message.MessageData.Clone()); };
+                monitor.OnMessageReceivedEvent += (s, e) => { lock (monitored) monitored.Add((byte[])e.Message.MessageData.Clone()); };
+                foreach (RadioComms comms in new[] { radio, monitor })
+                {
+                    comms.SetSavannaSetAddressOnConnect(false);
+                    comms.SetCommDeviceType(USBDevice.DeviceType.SAVANNA);
+                    Assert.Equal("Savanna", comms.ToString());
+                    Assert.True(comms.Connect());
+                }
+                monitor.SetMonitorPackets(true);
+                Thread.Sleep(200);
+
+                byte[] message = { 0x05, 0x80, 0x81, 0x82, 0x10 };
+                radio.Send(new PeldeRo.RadioMessage { MessageData = (byte[])message.Clone() });
+                for (int i = 0; i < 100 && (replies.Count == 0 || monitored.Count == 0); i++)
+                    Thread.Sleep(50);
+
+                Assert.Equal(message, replies.Single());
+                Assert.Equal(message, monitored.Single());
+                radio.Disconnect();
+                monitor.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void SetAddressingWithoutWmiFailsCleanly()
+        {
+            uint errorCode = 0;
+            SavannaComms comms = new SavannaComms(new RadioComms());
+            comms.SetDelegatesForSetAddressing(null, null, code => errorCode = code);
+
+            Assert.False(comms.SetAddressing(true));
+            Assert.NotEqual(0u, errorCode);
+        }
+    }
+}
