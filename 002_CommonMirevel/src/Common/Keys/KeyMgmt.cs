@@ -89,8 +89,15 @@ namespace Common.Keys
 			return keyFound;
 		}
 
+		// the first WACN ID loaded for the system ID, 0 if there is none
 		public uint GetWACNID(uint systemID)
 		{
+			int i;
+
+			for(i=0; i<m_systemIDInfoList.Count; i++)
+				if(((IDInfo)m_systemIDInfoList[i]).SystemID == systemID)
+					return ((IDInfo)m_systemIDInfoList[i]).WACNID;
+
 			return 0;
 		}
 
