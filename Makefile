@@ -8,7 +8,7 @@ build: stubs
 	dotnet build tests/Tests.csproj
 
 test: build
-	MONO_IOMAP=all xvfb-run -a -s "-screen 0 1024x768x24" dotnet test tests/Tests.csproj --no-build
+	LD_PRELOAD=$(CURDIR)/stubs/build/libptyserial.so MONO_IOMAP=all xvfb-run -a -s "-screen 0 1024x768x24" dotnet test tests/Tests.csproj --no-build
 
 clean:
 	$(MAKE) -C stubs clean

@@ -189,7 +189,9 @@ namespace PeldeRo
                         return;
                     }
                     RadioInterface.OperationMode testMode = m_radioInterface.TestMode;
-                    if (testMode == RadioInterface.OperationMode.Normal) 
+                    // RS-232 replies are read packet by packet by RadioInterface from the same
+                    // queue, so they are not assembled here.
+                    if (testMode == RadioInterface.OperationMode.Normal && m_radioInterface.ComMode != RadioInterface.CommunicationsMode.RS_232) 
                     { 
                         AddBytesToMessage();
                     }
