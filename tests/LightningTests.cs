@@ -253,5 +253,18 @@ namespace Tests
                 Assert.False(manager.IsSupportedDeviceFound());
             }
         }
+
+        [Fact]
+        public void ClosingWhileWaitingResetsTheRadio()
+        {
+            Attach("flash:0");
+            using (var form = Open())
+            {
+                Assert.True(Find<Button>(form, "m_startButton").Enabled);
+                form.Close();
+            }
+            using (var form = Open())
+                Assert.False(Find<Button>(form, "m_startButton").Enabled);
+        }
     }
 }
