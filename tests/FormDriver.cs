@@ -95,6 +95,29 @@ namespace Tests
             }
         }
 
+        /// <summary>Clicks the form's Stop button from the driver's first progress callback.</summary>
+        public static void StopOnFirstProgress(Form form)
+        {
+            var field = form.GetType().GetField("m_getProgressMaxDelegate", BindingFlags.NonPublic | BindingFlags.Instance);
+            var showMax = (SavannaFlashDLLWrapper.SavannaFlashDLLProxy.ProgressDelegate)field.GetValue(form);
+            field.SetValue(form, new SavannaFlashDLLWrapper.SavannaFlashDLLProxy.ProgressDelegate(max => { showMax(max); Find<Button>(form, "m_stopButton").PerformClick(); }));
+        }
+
+        /// <summary>A flash-mode radio plugged in and pulled out: Start follows it.</summary>
+        public static void AssertFlashRadioArrivalAndRemovalRerunDetection(Form form)
+        {
+            Button start = Find<Button>(form, "m_startButton");
+            Assert.False(start.Enabled);
+
+            Attach("flash:0");
+            SendDeviceChange(form, DBT_DEVICEARRIVAL, FLASH_DEVICE_NAME);
+            Assert.True(start.Enabled);
+
+            Attach("none");
+            SendDeviceChange(form, DBT_DEVICEREMOVECOMPLETE, FLASH_DEVICE_NAME);
+            Assert.False(start.Enabled);
+        }
+
         public const int DBT_DEVICEARRIVAL = 0x8000;
         public const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
         public const string FLASH_DEVICE_NAME = @"\\?\usb#vid_2b5e&pid_0104#9#{6f3c2a10-4b1e-4c8d-9a57-3e0d1b2c4a04}";

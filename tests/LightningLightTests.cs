@@ -141,10 +141,7 @@ namespace Tests
             string flashed = Attach("flash:0");
             using (var form = Open())
             {
-                // Stop is clicked from the driver's first progress callback.
-                var field = form.GetType().GetField("m_getProgressMaxDelegate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                var showMax = (SavannaFlashDLLWrapper.SavannaFlashDLLProxy.ProgressDelegate)field.GetValue(form);
-                field.SetValue(form, new SavannaFlashDLLWrapper.SavannaFlashDLLProxy.ProgressDelegate(max => { showMax(max); Find<Button>(form, "m_stopButton").PerformClick(); }));
+                StopOnFirstProgress(form);
                 Find<Button>(form, "m_startButton").PerformClick();
 
                 Assert.Equal(new[] { "app.jimage" }, Directory.GetFiles(flashed).Select(Path.GetFileName));
@@ -170,18 +167,7 @@ namespace Tests
         {
             Attach("none");
             using (var form = Open())
-            {
-                Button start = Find<Button>(form, "m_startButton");
-                Assert.False(start.Enabled);
-
-                Attach("flash:0");
-                SendDeviceChange(form, DBT_DEVICEARRIVAL, FLASH_DEVICE_NAME);
-                Assert.True(start.Enabled);
-
-                Attach("none");
-                SendDeviceChange(form, DBT_DEVICEREMOVECOMPLETE, FLASH_DEVICE_NAME);
-                Assert.False(start.Enabled);
-            }
+                AssertFlashRadioArrivalAndRemovalRerunDetection(form);
         }
 
         [Fact]

@@ -174,9 +174,7 @@ namespace Tests
             using (var form = Open())
             {
                 Find<TextBox>(form, "m_file1TextBox").Text = Package("Portable", "a.jimage", "b.jimage");
-                var field = form.GetType().GetField("m_getProgressMaxDelegate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                var showMax = (SavannaFlashDLLWrapper.SavannaFlashDLLProxy.ProgressDelegate)field.GetValue(form);
-                field.SetValue(form, new SavannaFlashDLLWrapper.SavannaFlashDLLProxy.ProgressDelegate(max => { showMax(max); Find<Button>(form, "m_stopButton").PerformClick(); }));
+                StopOnFirstProgress(form);
                 List<string> boxes = Start(form);
 
                 Assert.Equal(new[] { "a.jimage" }, Directory.GetFiles(flashed).Select(Path.GetFileName));
@@ -220,18 +218,7 @@ namespace Tests
         {
             Attach("none");
             using (var form = Open())
-            {
-                Button start = Find<Button>(form, "m_startButton");
-                Assert.False(start.Enabled);
-
-                Attach("flash:0");
-                SendDeviceChange(form, DBT_DEVICEARRIVAL, FLASH_DEVICE_NAME);
-                Assert.True(start.Enabled);
-
-                Attach("none");
-                SendDeviceChange(form, DBT_DEVICEREMOVECOMPLETE, FLASH_DEVICE_NAME);
-                Assert.False(start.Enabled);
-            }
+                AssertFlashRadioArrivalAndRemovalRerunDetection(form);
         }
     
         [Fact]
