@@ -253,5 +253,20 @@ namespace Tests
             using (var form = Open())
                 Assert.False(Find<Button>(form, "m_startButton").Enabled);
         }
+    
+        [Fact]
+        public void BrowseRemembersTheFolderOfThePackage()
+        {
+            Attach("none");
+            using (var form = Open())
+            {
+                string package = Package("Mobile", "a.jimage");
+                Field<OpenFileDialog>(form, "m_openFileDialog").FileName = package;
+                CloseBoxes(() => Find<Button>(form, "m_file1BrowseButton").PerformClick(), DialogResult.Cancel);
+
+                var settings = (System.Configuration.ApplicationSettingsBase)typeof(Lightning.MainForm).Assembly.GetType("Lightning.Properties.Settings").GetProperty("Default").GetValue(null);
+                Assert.Equal(Path.GetDirectoryName(package), settings["DefaultFilePath"]);
+            }
+        }
     }
 }

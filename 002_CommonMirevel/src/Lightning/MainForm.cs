@@ -132,6 +132,7 @@ namespace Lightning
         private FipscommForm m_fipscommForm;
         private VoidDelegate m_deviceSearchUpdateDelegate;
         private VoidDelegate m_deviceSearchEndUpdateDelegate;
+        private IntPtr m_notificationHandle;
 
         public MainForm(List<string> argumentList)
         {
@@ -689,6 +690,8 @@ namespace Lightning
 
         private void OnMainForm_Shown(object sender, EventArgs e)
         {
+            // Register main window to receive notifications for USB Savanna Flashing Device(s).
+            m_usbDevice.RegisterForDeviceNotificationsSavannaFlashNoSearch(Handle, ref m_notificationHandle);
         }
 
         private void OnMainForm_FormClosing(object sender, FormClosingEventArgs e)
