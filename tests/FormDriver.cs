@@ -118,6 +118,19 @@ namespace Tests
             Assert.False(start.Enabled);
         }
 
+        /// <summary>A form closed while its radio waits resets the radio, which then leaves flash mode.</summary>
+        public static void AssertClosingWhileWaitingResetsTheRadio(Func<Form> open)
+        {
+            Attach("flash:0");
+            using (Form form = open())
+            {
+                Assert.True(Find<Button>(form, "m_startButton").Enabled);
+                form.Close();
+            }
+            using (Form form = open())
+                Assert.False(Find<Button>(form, "m_startButton").Enabled);
+        }
+
         public const int DBT_DEVICEARRIVAL = 0x8000;
         public const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
         public const string FLASH_DEVICE_NAME = @"\\?\usb#vid_2b5e&pid_0104#9#{6f3c2a10-4b1e-4c8d-9a57-3e0d1b2c4a04}";

@@ -244,14 +244,7 @@ namespace Tests
         [Fact]
         public void ClosingWhileWaitingResetsTheRadio()
         {
-            Attach("flash:0");
-            using (var form = Open())
-            {
-                Assert.True(Find<Button>(form, "m_startButton").Enabled);
-                form.Close();
-            }
-            using (var form = Open())
-                Assert.False(Find<Button>(form, "m_startButton").Enabled);
+            AssertClosingWhileWaitingResetsTheRadio(Open);
         }
     
         [Fact]
