@@ -152,7 +152,7 @@ namespace Tests
         [Fact]
         public void ClosingWhileWaitingResetsTheRadio()
         {
-            AssertClosingWhileWaitingResetsTheRadio(Open);
+            AssertClosingWhileWaitingResetsTheRadio(() => Open());
         }
 
         [Fact]

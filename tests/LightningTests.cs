@@ -244,7 +244,7 @@ namespace Tests
         [Fact]
         public void ClosingWhileWaitingResetsTheRadio()
         {
-            AssertClosingWhileWaitingResetsTheRadio(Open);
+            AssertClosingWhileWaitingResetsTheRadio(() => Open());
         }
     
         [Fact]
