@@ -12,7 +12,7 @@ namespace Tests
 {
     public class CommManagerTests
     {
-        /// <summary>A FIPSCOM update as the Lightning FIPSCOM page runs it, answering timeouts as it does.</summary>
+        /// <summary>A FIPSCOM update run on CommManager alone.</summary>
         sealed class Update : IDisposable
         {
             public readonly Form Form = new Form();
@@ -27,12 +27,6 @@ namespace Tests
                 Manager.OnProgressStartEvent += (s, e) => Maximum = e.MaxValue;
                 Manager.OnProgressEvent += (s, e) => Progress.Add(e.ProgressValue);
                 Manager.OnProgressEndEvent += (s, e) => Ended.Set();
-                Manager.OnCommTimeoutEvent += (s, e) =>
-                {
-                    Manager.FipscomUpdateTimeout();
-                    if (Manager.CommState == CommManager.State.ERROR)
-                        Ended.Set();
-                };
                 Manager.SetCommDeviceType(USBDevice.DeviceType.SAVANNA);
                 // Set addressing runs (and fails without WMI) half a second after the type is set.
                 Thread.Sleep(800);
@@ -55,21 +49,15 @@ namespace Tests
             }
         }
 
-        [Theory]
-        [InlineData("cace")]
-        [InlineData("16k")]
-        [InlineData("32k")]
-        public void FipscomFileIsUpdatedWithProgress(string kind)
+        [Fact]
+        public void LegacyFileIsUpdatedBlockByBlockWithProgress()
         {
-            string file = kind == "cace" ? SavannaRadio.CaceFile(Enumerable.Range(0, 300).Select(i => (byte)i).ToArray())
-                                         : SavannaRadio.LegacyFile(kind == "16k" ? 16 * 1024 : 32 * 1024);
             using (new SavannaRadio())
             using (Update update = new Update())
             {
-                Assert.Null(update.Run(file));
-                int blocks = kind == "cace" ? 3 : (kind == "16k" ? 128 : 256);
-                Assert.Equal(blocks, update.Maximum);
-                Assert.Equal(Enumerable.Range(1, blocks), update.Progress);
+                Assert.Null(update.Run(SavannaRadio.LegacyFile(16 * 1024)));
+                Assert.Equal(128, update.Maximum);
+                Assert.Equal(Enumerable.Range(1, 128), update.Progress);
             }
         }
 
@@ -98,18 +86,6 @@ namespace Tests
 
                 update.Ended.Reset();
                 Assert.Equal("the radio rejected the file's signature", update.Run(SavannaRadio.CaceFile(data, r: new byte[32])));
-            }
-        }
-
-        [Fact]
-        public void RadioThatStopsAnsweringEndsInTheTimeoutError()
-        {
-            using (new SavannaRadio("--hang-up-after 2"))
-            using (Update update = new Update())
-            {
-                Assert.Equal("the radio stopped answering", update.Run(SavannaRadio.CaceFile(new byte[400])));
-                Assert.Equal(CommManager.State.ERROR, update.Manager.CommState);
-                Assert.Equal(new[] { 1 }, update.Progress);
             }
         }
 

@@ -63,9 +63,9 @@ namespace Tests
             return parsed;
         }
 
+        // One model for each radio type, whose band limits MakeRawData sets.
         [Theory]
         [InlineData("P150")] [InlineData("P400")] [InlineData("P500")] [InlineData("P800")]
-        [InlineData("M150")] [InlineData("M400")] [InlineData("M500")] [InlineData("M800")]
         public void AlignmentDefaultsRoundTripThroughRawData(string model)
         {
             AlignData made = new AlignData();

@@ -203,16 +203,10 @@ namespace Tests
             foreach (string file in Directory.GetFiles(Path.GetDirectoryName(typeof(Runner).Assembly.Location)).Where(f => !f.EndsWith("libSavannaFlashDLL.so")))
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
 
+            // The domain is left loaded: under Mono, unloading it aborts its threads, which can take the test host down.
             AppDomain domain = AppDomain.CreateDomain("no-driver", null, new AppDomainSetup { ApplicationBase = folder });
-            try
-            {
-                var runner = (Runner)domain.CreateInstanceFromAndUnwrap(Path.Combine(folder, "Tests.dll"), typeof(Runner).FullName);
-                Assert.Contains(runner.StartLightningLight(), text => text.Contains("It is likely that the MIREVEL USB Flash driver has not been installed."));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            var runner = (Runner)domain.CreateInstanceFromAndUnwrap(Path.Combine(folder, "Tests.dll"), typeof(Runner).FullName);
+            Assert.Contains(runner.StartLightningLight(), text => text.Contains("It is likely that the MIREVEL USB Flash driver has not been installed."));
         }
     }
 }

@@ -112,6 +112,9 @@ namespace Tests
             using (var form = Open())
             {
                 Find<TextBox>(form, "m_file1TextBox").Text = Package("Mobile", "b.jimage", "a.jimage");
+                // Images an earlier run left behind do not stop the extraction.
+                string images = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BK_images")).FullName;
+                File.WriteAllText(Path.Combine(images, "radio.info"), "Portable\r\n");
                 Assert.Empty(Start(form));
 
                 Assert.Equal(new[] { "a.jimage", "b.jimage" }, Directory.GetFiles(flashed).Select(Path.GetFileName).OrderBy(s => s));
@@ -238,6 +241,57 @@ namespace Tests
 
                 SendDeviceChange(form, DBT_DEVICEREMOVECOMPLETE, SAVANNA_DEVICE_NAME);
                 Assert.False(manager.IsSupportedDeviceFound());
+            }
+        }
+
+        /// <summary>
+        /// A network-mode Savanna arrives and the FIPSCOM page that Lightning built updates it with
+        /// file until done; returns the boxes shown.
+        /// </summary>
+        static List<string> UpdateFipscom(Lightning.MainForm form, string file, Func<bool> done)
+        {
+            var fipscom = Field<Lightning.FipscommForm>(form, "m_fipscommForm");
+            SendDeviceChange(form, DBT_DEVICEARRIVAL, SAVANNA_DEVICE_NAME);
+            // Set addressing runs (and fails without WMI) half a second after the arrival.
+            Pump(800);
+            fipscom.SetFileName(file);
+            return CloseBoxes(() =>
+            {
+                fipscom.DoFlashFipscom();
+                for (int waited = 0; waited < 20000 && !done(); waited += 50)
+                    Pump(50);
+            });
+        }
+
+        [Fact]
+        public void FipscomPageUpdatesANetworkModeSavanna()
+        {
+            Attach("none");
+            using (new SavannaRadio())
+            using (var form = Open())
+            {
+                var status = Find<StatusStrip>(form, "statusStrip1").Items["m_appToolStripStatusLabel"];
+                string file = SavannaRadio.CaceFile(Enumerable.Range(0, 300).Select(i => (byte)i).ToArray());
+
+                Assert.Empty(UpdateFipscom(form, file, () => status.Text == "Fipscom updated"));
+                Assert.Equal("Fipscom updated", status.Text);
+                Assert.Equal(3, Field<ProgressBar>(Field<Lightning.FipscommForm>(form, "m_fipscommForm"), "m_downloadProgressBar").Maximum);
+                Assert.Equal(0, form.GetReturnApplicationCode());
+            }
+        }
+
+        [Fact]
+        public void FipscomPageReportsARadioThatStopsAnswering()
+        {
+            Attach("none");
+            using (new SavannaRadio("--hang-up-after 2"))
+            using (var form = Open())
+            {
+                int incomplete = (int)Lightning.MainForm.Error.FIPSCOM_INCOMPLETE;
+                List<string> boxes = UpdateFipscom(form, SavannaRadio.CaceFile(new byte[400]), () => form.GetReturnApplicationCode() == incomplete);
+
+                Assert.Contains(boxes, text => text.Contains("A timeout occurred while reading data."));
+                Assert.Equal(incomplete, form.GetReturnApplicationCode());
             }
         }
 

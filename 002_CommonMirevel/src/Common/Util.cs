@@ -10,22 +10,21 @@ namespace Common
 	//***********************************************************************
 	public class Util
 	{
-		/// <summary>
-		/// Joins two bytes, high byte first: MakeUInt(0x12, 0x34) is 0x1234.
-		/// </summary>
+		//***********************************************************************
+		// joins two bytes, high byte first: MakeUInt(0x12, 0x34) is 0x1234
 		public static uint MakeUInt(byte b0, byte b1)
 		{
 			return ((uint)b0 << 8) | b1;
 		}
 
-		/// <summary>
-		/// Joins four bytes, high byte first: MakeUInt(0x12, 0x34, 0x56, 0x78) is 0x12345678.
-		/// </summary>
+		//***********************************************************************
+		// joins four bytes, high byte first: MakeUInt(0x12, 0x34, 0x56, 0x78) is 0x12345678
 		public static uint MakeUInt(byte b0, byte b1, byte b2, byte b3)
 		{
 			return ((uint)b0 << 24) | ((uint)b1 << 16) | ((uint)b2 << 8) | b3;
 		}
 
+		//***********************************************************************
 		public static void Swap(ref object object1, ref object object2)
 		{
 			object temp = object1;
@@ -33,11 +32,10 @@ namespace Common
 			object2 = temp;
 		}
 
-		/// <summary>
-		/// Gives the first enabled network adapter whose description contains adapterDescription a
-		/// static address. Never throws: any failure, including a missing WMI, returns false with a
-		/// non-zero errCode.
-		/// </summary>
+		//***********************************************************************
+		// gives the first enabled network adapter whose description contains adapterDescription a
+		// static address; never throws: any failure, a missing WMI included, returns false with a
+		// non-zero errCode
 		public static bool SetNetworkAdapterIP(string ip, string mask, string adapterDescription, ref uint errCode)
 		{
 			errCode = 1;

@@ -3,14 +3,14 @@ using System.Runtime.InteropServices;
 
 namespace Common
 {
-	/// <summary>
-	/// Windows messages, constants and API declarations used by the USB device layer.
-	/// </summary>
+	//***********************************************************************
+	//
+	// Win32 class: constants and API declarations used by the USB device layer
+	//
+	//***********************************************************************
 	public class Win32
 	{
-		#region Constants
-
-		public const int WM_DEVICECHANGE = 0x0219;
+		// constants
 		public const int DBT_DEVICEARRIVAL = 0x8000;
 		public const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
 		public const int DBT_DEVTYP_DEVICEINTERFACE = 0x0005;
@@ -19,16 +19,14 @@ namespace Common
 		public const int DIGCF_PRESENT = 0x0002;
 		public const int DIGCF_DEVICEINTERFACE = 0x0010;
 
-		/// <summary>Byte offset of dbcc_name in DEV_BROADCAST_DEVICEINTERFACE.</summary>
+		// byte offset of dbcc_name in DEV_BROADCAST_DEVICEINTERFACE
 		public const int DEV_BROADCAST_DEVICEINTERFACE_NAME_OFFSET = 28;
 
-		/// <summary>Byte offset of DevicePath in SP_DEVICE_INTERFACE_DETAIL_DATA.</summary>
+		// byte offset of DevicePath in SP_DEVICE_INTERFACE_DETAIL_DATA
 		public const int SP_DEVICE_INTERFACE_DETAIL_DATA_PATH_OFFSET = 4;
 
-		#endregion
 
-		#region Structures
-
+		// structures
 		[StructLayout(LayoutKind.Sequential)]
 		public struct DEV_BROADCAST_HDR
 		{
@@ -37,7 +35,7 @@ namespace Common
 			public int dbch_reserved;
 		}
 
-		/// <summary>The filter passed to RegisterDeviceNotification; the name is not used.</summary>
+		// the filter passed to RegisterDeviceNotification; the name is not used
 		[StructLayout(LayoutKind.Sequential)]
 		public struct DEV_BROADCAST_DEVICEINTERFACE
 		{
@@ -57,20 +55,18 @@ namespace Common
 			public IntPtr Reserved;
 		}
 
-		#endregion
 
-		#region user32
-
+		//***********************************************************************
+		// user32
 		[DllImport("user32.dll", EntryPoint = "RegisterDeviceNotificationW", SetLastError = true)]
 		public static extern IntPtr RegisterDeviceNotification(IntPtr hRecipient, IntPtr notificationFilter, int flags);
 
 		[DllImport("user32.dll", SetLastError = true)]
 		public static extern bool UnregisterDeviceNotification(IntPtr handle);
 
-		#endregion
 
-		#region setupapi
-
+		//***********************************************************************
+		// setupapi
 		[DllImport("setupapi.dll", EntryPoint = "SetupDiGetClassDevsW", CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern IntPtr SetupDiGetClassDevs(ref Guid classGuid, string enumerator, IntPtr hwndParent, int flags);
 
@@ -82,7 +78,5 @@ namespace Common
 
 		[DllImport("setupapi.dll", SetLastError = true)]
 		public static extern bool SetupDiDestroyDeviceInfoList(IntPtr deviceInfoSet);
-
-		#endregion
 	}
 }

@@ -1055,14 +1055,14 @@ namespace Lightning
             // Unzip and grab jimages
             using (ZipArchive archive = ZipFile.OpenRead(m_zipPath))
             {
-                // Delete Current Directory and Contents
-                DeleteExtractedFiles();
                 // Extract Contents
 
                 String parentDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                 // CreateDirectory does nothing if the folder already exists. Extraction always
                 // goes into this one folder under roaming AppData.
                 imagesDirInfo = Directory.CreateDirectory(Path.Combine(parentDir, "BK_images"));
+                // Delete Current Directory and Contents, also those an earlier run left behind
+                DeleteExtractedFiles();
 
                 Console.WriteLine(Path.Combine(parentDir, "BK_images"));
                 // DirectoryInfo caches its state, so it is refreshed around extraction to keep

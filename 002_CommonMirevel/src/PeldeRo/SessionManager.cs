@@ -90,6 +90,7 @@ namespace PeldeRo
 
         internal bool Connect(string serialPort, string logFileName)
         {
+            Logger.LogFileName = logFileName;
             if (m_serialInterface.Connect(serialPort))
             {
                 // In serial mode the full send/receive loop runs. Any other mode only reads,
@@ -113,11 +114,10 @@ namespace PeldeRo
         internal void Disconnect()
         {
             // Clearing the flag first gives the loops a chance to exit on their own. Abort is only
-            // used if the thread is still alive after the 100 ms pause.
+            // used if the thread has not ended within 500 ms, longer than the serial read timeout.
             m_stayAlive = false;
-            Thread.Sleep(100);
 
-            if ((m_sessionThread != null) && (m_sessionThread.IsAlive))
+            if ((m_sessionThread != null) && (!m_sessionThread.Join(500)))
             {
                 m_sessionThread.Abort();
             }  

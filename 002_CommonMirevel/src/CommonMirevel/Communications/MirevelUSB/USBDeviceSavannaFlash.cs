@@ -31,14 +31,6 @@ namespace CommonMirevel.Communications.MirevelUSB
 
         #endregion
 
-        #region Constructor
-
-        public USBDeviceSavannaFlash()
-        {
-        }
-
-        #endregion
-
         #region Methods
 
         /// <summary>
