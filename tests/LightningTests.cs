@@ -47,22 +47,9 @@ namespace Tests
         }
 
         [Fact]
-        public void StartShowsTheRadioTabWithTheAttachedRadioReady()
+        public void StartShowsTheRadioTabTheDeviceSearchAndTheAttachedRadioReady()
         {
             Attach("flash:0");
-            using (var form = Open())
-            {
-                Assert.Equal("Flash Update - Lightning 2.2.7", form.Text);
-                TabControl tabs = Find<TabControl>(form, "m_mainTabControl");
-                Assert.Equal(new[] { "Radio" }, tabs.TabPages.Cast<TabPage>().Select(page => page.Text));
-                Assert.True(Find<Button>(form, "m_startButton").Enabled);
-            }
-        }
-
-        [Fact]
-        public void StatusStripShowsTheDeviceSearch()
-        {
-            Attach("none");
             var form = new Lightning.MainForm(new List<string>());
             typeof(Lightning.MainForm).Assembly.GetType("Lightning.Program").GetField("MainWin").SetValue(null, form);
             var status = (ToolStripStatusLabel)Find<StatusStrip>(form, "statusStrip1").Items["m_appToolStripStatusLabel"];
@@ -73,6 +60,10 @@ namespace Tests
                 form.Show();
                 Pump(1000);
                 Assert.Equal(new[] { "Searching for supported devices...", "" }, shown);
+                Assert.Equal("Flash Update - Lightning 2.2.7", form.Text);
+                TabControl tabs = Find<TabControl>(form, "m_mainTabControl");
+                Assert.Equal(new[] { "Radio" }, tabs.TabPages.Cast<TabPage>().Select(page => page.Text));
+                Assert.True(Find<Button>(form, "m_startButton").Enabled);
             }
         }
 
