@@ -92,7 +92,7 @@ namespace Tests
         [Fact]
         public void SavannaLinkSendsAFramedMessageAndMonitorsTheTraffic()
         {
-            using (new SavannaRadio())
+            using (SavannaRadio savanna = new SavannaRadio())
             {
                 RadioComms radio = new RadioComms(), monitor = new RadioComms();
                 List<byte[]> replies = new List<byte[]>(), monitored = new List<byte[]>();
@@ -115,6 +115,19 @@ namespace Tests
 
                 Assert.Equal(message, replies.Single());
                 Assert.Equal(message, monitored.Single());
+
+                // The radio goes away: a write that fails is reported, also on a link with no
+                // timeout listener (the monitor's main connection is closed while it monitors).
+                List<bool> timeouts = new List<bool>();
+                radio.OnCommTimeoutEvent += (s, e) => { lock (timeouts) timeouts.Add(e.IsRead); };
+                savanna.Dispose();
+                for (int i = 0; i < 50 && !timeouts.Contains(false); i++)
+                {
+                    radio.Send(new PeldeRo.RadioMessage { MessageData = (byte[])message.Clone(), IsResponseExpected = false });
+                    monitor.Send(new PeldeRo.RadioMessage { MessageData = (byte[])message.Clone(), IsResponseExpected = false });
+                    Thread.Sleep(100);
+                }
+                Assert.Contains(false, timeouts);
                 radio.Disconnect();
                 monitor.Disconnect();
             }
@@ -129,6 +142,19 @@ namespace Tests
 
             Assert.False(comms.SetAddressing(true));
             Assert.NotEqual(0u, errorCode);
+        }
+
+        [Fact]
+        public void LeavingSavannaForJayhawkResetsAddressingAndCancelsTheTimer()
+        {
+            List<bool> starts = new List<bool>();
+            RadioComms comms = new RadioComms();
+            comms.SetSavannaSetAddressingDelegates(reconfigures => { lock (starts) starts.Add(reconfigures); }, () => { });
+            comms.SetCommDeviceType(USBDevice.DeviceType.SAVANNA);
+            comms.SetCommDeviceType(USBDevice.DeviceType.JAYHAWK);
+            Thread.Sleep(800);
+
+            Assert.Equal(new[] { false }, starts);
         }
     }
 }

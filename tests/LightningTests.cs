@@ -158,6 +158,14 @@ namespace Tests
                 Assert.Contains(boxes, text => text.Contains("Zip file has changed on disk since selected"));
                 Assert.Equal((int)Lightning.MainForm.Error.RADIO_FLASH_INITIALIZATION, form.GetReturnApplicationCode());
                 Assert.Empty(Directory.GetFiles(flashed));
+
+                // Replaced by a package for another radio and accepted: the new target is checked.
+                flashed = Attach("flash:0");
+                SendDeviceChange(form, DBT_DEVICEARRIVAL, FLASH_DEVICE_NAME);
+                File.Copy(Package("Mobile", "m.jimage"), package, true);
+                boxes = Start(form, DialogResult.Yes);
+                Assert.Contains(boxes, text => text.Contains("The attached radio/device is not a Mobile."));
+                Assert.Empty(Directory.GetFiles(flashed));
             }
         }
 
@@ -268,6 +276,12 @@ namespace Tests
                 Assert.Equal("Fipscom updated", status.Text);
                 Assert.Equal(3, Field<ProgressBar>(Field<Lightning.FipscommForm>(form, "m_fipscommForm"), "m_downloadProgressBar").Maximum);
                 Assert.Equal(0, form.GetReturnApplicationCode());
+
+                // A file the radio refuses leaves the run incomplete.
+                int incomplete = (int)Lightning.MainForm.Error.FIPSCOM_INCOMPLETE;
+                List<string> boxes = UpdateFipscom(form, SavannaRadio.CaceFile(new byte[300], r: new byte[32]), () => form.GetReturnApplicationCode() == incomplete);
+                Assert.Contains(boxes, text => text.Contains("rejected"));
+                Assert.Equal(incomplete, form.GetReturnApplicationCode());
             }
         }
 
@@ -281,7 +295,8 @@ namespace Tests
                 int incomplete = (int)Lightning.MainForm.Error.FIPSCOM_INCOMPLETE;
                 List<string> boxes = UpdateFipscom(form, SavannaRadio.CaceFile(new byte[400]), () => form.GetReturnApplicationCode() == incomplete);
 
-                Assert.Contains(boxes, text => text.Contains("A timeout occurred while reading data."));
+                // The radio hung up, so the retried writes fail.
+                Assert.Contains(boxes, text => text.Contains("A timeout occurred while writing data."));
                 Assert.Equal(incomplete, form.GetReturnApplicationCode());
             }
         }

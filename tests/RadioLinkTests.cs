@@ -34,12 +34,12 @@ namespace Tests
             m_errors.Add(message);
         }
 
-        static RadioMessage LongMessage(byte context, int parameterSize)
+        static RadioMessage LongMessage(byte context, int parameterSize, byte fill = 0)
         {
             RadioMessage message = new RadioMessage();
             message.CreateMessage(context);
             message.AddCommand(0x0010);
-            message.AddParameter(Enumerable.Range(0, parameterSize).Select(i => (byte)(i * 7)).ToArray());
+            message.AddParameter(Enumerable.Range(0, parameterSize).Select(i => fill != 0 && i > 120 ? fill : (byte)(i * 7)).ToArray());
             message.SetMessageSize(message.GetMessageSize());
             return message;
         }
@@ -51,15 +51,17 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("")]
-        [InlineData("--corrupt-first")]
-        public void Rs232MessageLongerThanAPacketIsAnsweredThroughTheCallback(string lineNoise)
+        [InlineData("", 0)]
+        [InlineData("--corrupt-first", 0)]
+        [InlineData("", 0xC0)]
+        public void Rs232MessageLongerThanAPacketIsAnsweredThroughTheCallback(string lineNoise, byte escapedFill)
         {
             using (SerialRadio radio = new SerialRadio(arguments: lineNoise))
             {
                 RadioInterface radioInterface = new RadioInterface(MessageReceived);
                 Assert.True(radioInterface.Connect(radio.Port, true));
-                RadioMessage message = LongMessage(3, 200);
+                // An escaped fill makes the reply's second packet longer than its first.
+                RadioMessage message = LongMessage(3, 200, escapedFill);
                 byte[] sent = (byte[])message.MessageData.Clone();
 
                 radioInterface.SendMessage(message);
@@ -84,6 +86,8 @@ namespace Tests
                 ":10000000000102030405060708090A0B0C0D0E0F78",
                 ":10001000101112131415161718191A1B1C1D1E1F68",
                 ":10002000202122232425262728292A2B2C2D2E2F58",
+                ":020000040001F9",
+                ":10000000303132333435363738393A3B3C3D3E3F78",
                 ":00000001FF" });
             using (SerialRadio radio = new SerialRadio())
             {
@@ -92,12 +96,12 @@ namespace Tests
                 Assert.True(radioInterface.SendHexFile(hexFile, 4, protocol));
 
                 WaitFor(() => File.Exists(radio.RecordLog) && radio.Records().Contains("0000 01"));
-                WaitFor(() => m_received.Count > 1 && m_received.Last().HexRecordsComplete >= 4, 2000);
+                WaitFor(() => m_received.Count > 1 && m_received.Last().HexRecordsComplete >= 6, 2000);
                 radioInterface.Disconnect();
 
                 Assert.Empty(m_errors);
-                Assert.Equal(new[] { "0000 00", "0010 00", "0020 00", "0000 01" }, radio.Records());
-                Assert.Equal(4, m_received.Last().TotalHexRecords);
+                Assert.Equal(new[] { "0000 00", "0010 00", "0020 00", "0000 04", "0000 00", "0000 01" }, radio.Records());
+                Assert.Equal(6, m_received.Last().TotalHexRecords);
             }
         }
 
@@ -127,6 +131,19 @@ namespace Tests
             radioInterface.SendMessage(LongMessage(2, 10));
 
             Assert.Equal(2 + 16, m_received.Single().Context);
+
+            // A HEX transfer is answered by the simulation too, with no bootloader on the line.
+            string hexFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".hex");
+            File.WriteAllLines(hexFile, new[] { ":10010000000102030405060708090A0B0C0D0E0F77", ":00000001FF" });
+            using (SerialRadio line = new SerialRadio(radio: false))
+            {
+                Assert.True(radioInterface.Connect(line.Port, true));
+                Assert.True(radioInterface.SendHexFile(hexFile, 4, 2));
+                WaitFor(() => m_received.Last().HexRecordsComplete == 2, 3000);
+                radioInterface.Disconnect();
+            }
+            Assert.Empty(m_errors);
+            Assert.Equal(2, m_received.Last().HexRecordsComplete);
         }
 
         [Fact]
@@ -148,6 +165,7 @@ namespace Tests
             WaitFor(() => m_received.Count > 1);
             jayhawk.Disconnect();
             Assert.Equal(sent.Length - 20, m_received.Last().MessageData[4]);
+            Assert.Equal(sent.Length - 20, m_received.Last().MessageData.Length);
             Assert.Equal(6, m_received.Last().MessageData[2]);
             Attach("none");
         }

@@ -26,7 +26,8 @@ namespace Tests
 
         public void Dispose()
         {
-            m_process.Kill();
+            if (!m_process.HasExited)
+                m_process.Kill();
             m_process.WaitForExit();
         }
 

@@ -14,7 +14,8 @@ namespace Tests
         readonly Process m_socat, m_radio;
         public readonly string Port, RecordLog;
 
-        public SerialRadio(string port = null, string arguments = "")
+        /// <summary>radio: false leaves the far end with no radio.</summary>
+        public SerialRadio(string port = null, string arguments = "", bool radio = true)
         {
             string name = Guid.NewGuid().ToString("N");
             Port = port ?? Path.Combine(Path.GetTempPath(), name + "-near");
@@ -24,6 +25,8 @@ namespace Tests
             m_socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + Port + " pty,raw,echo=0,link=" + farEnd) { UseShellExecute = false });
             for (int i = 0; i < 100 && !(File.Exists(farEnd) && File.Exists(Port)); i++)
                 Thread.Sleep(20);
+            if (!radio)
+                return;
 
             string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SerialRadio).Assembly.Location), "..", "..", ".."));
             m_radio = Process.Start(new ProcessStartInfo(Path.Combine(root, "stubs", "build", "serial_radio"), farEnd + " --log " + RecordLog + " " + arguments)
@@ -42,9 +45,9 @@ namespace Tests
 
         public void Dispose()
         {
-            m_radio.Kill();
+            m_radio?.Kill();
             m_socat.Kill();
-            m_radio.WaitForExit();
+            m_radio?.WaitForExit();
             m_socat.WaitForExit();
         }
     }

@@ -633,7 +633,9 @@ private bool FlashSavanna()
 
     bool result;
     
-    if (IsTargetOK()) 
+    // A radio that no build of the list matches (the list is filtered to its type) is refused
+    // like one of another type.
+    if (IsTargetOK() && m_buildsListBox.SelectedIndex >= 0) 
     {
         this.SetState(AppState.Downloading);
 
@@ -1009,6 +1011,10 @@ private Tuple<bool,Package_Entry> checkIfInPackages(String newEntrydisplay)
 /// </summary>
 private void m_buildsListBox_SelectedIndexChanged(object sender = null, EventArgs e = null)
 {
+    // Clearing the list raises this with no selection.
+    if (m_buildsListBox.SelectedIndex < 0)
+        return;
+
     Package_Entry tempPackage = packagesArr[m_buildsListBox.SelectedIndex];
 
     m_neoVisionVersionLabel.Text = APP_STRING_NEOVISION_LABEL_PREFIX + tempPackage.editor;

@@ -20,13 +20,10 @@ namespace CommonMirevel
         /// </summary>
         public const byte DISP_S_TEK = 1;
         public const byte DISP_PHOENIX = 2;
-        /// <summary>
-        /// All four busy-channel modes have the value 0, so they cannot be told apart by value.
-        /// </summary>
         public const uint BUSY_CHAN_MODE_OFF = 0x00; // Every transmit will transmit RF.
-        public const uint BUSY_CHAN_MODE_INDICATE = 0x00;
-        public const uint BUSY_CHAN_MODE_LOCKOUT = 0x00;
-        public const uint BUSY_CHAN_MODE_OVERRIDE = 0x00;
+        public const uint BUSY_CHAN_MODE_INDICATE = 0x01;
+        public const uint BUSY_CHAN_MODE_LOCKOUT = 0x02;
+        public const uint BUSY_CHAN_MODE_OVERRIDE = 0x03;
 
         public const string STRING_BUTTON_ASSIGNED = "[B]";
         /// <summary>

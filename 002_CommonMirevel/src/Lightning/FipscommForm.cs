@@ -189,6 +189,7 @@ namespace Lightning
       {
         m_fipscommError = Error.FIPSCOM_UPDATE_FAILED;
         ShowErrorMessage(additionalErrorDetailsString);
+        Program.MainWin.SetError(MainForm.Error.FIPSCOM_INCOMPLETE);
       }
       else
       {
@@ -317,6 +318,7 @@ namespace Lightning
           else
           {
               m_fipscommError = Error.FILE_NOT_EXIST;
+              m_commManager.Disconnect();
           }
       }
       else

@@ -420,6 +420,7 @@ namespace Lightning
                     else {
                         DialogResult result = MessageBox.Show("Please select a file before trying to flash your radio.", "ERROR", MessageBoxButtons.OK);
                         LogEvent("No files selected for flash. Try again.");
+                        m_appError = Error.INPUT_FILES;
                     }
                 }
                 else {
@@ -985,8 +986,8 @@ namespace Lightning
                     }
                 }
                 // The display order is also the flash order, because FlashSavanna flashes item i
-                // from pathsToFiles[i].
-                jimages.Sort();
+                // from pathsToFiles[i], which ExtractZipFile sorts the same way.
+                jimages.Sort(StringComparer.Ordinal);
                 for (int i = 0; i < jimages.Count; i++)
                 {
                     var fileName = jimages[i];
@@ -994,8 +995,9 @@ namespace Lightning
                 }
 
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                GUIUtil.MessageBoxError(STRING_APP_NAME, m_zipPath + " could not be read: " + e.Message);
             }
         }
 
@@ -1051,6 +1053,12 @@ namespace Lightning
             // Update selection and hash
             UpdateFilesFromSelection();
             m_selectedZipHash = file_hash;
+            // The changed package may be for another radio, so the target is checked again.
+            if (!IsTargetOK())
+            {
+                GUIUtil.MessageBoxError(STRING_APP_NAME, "The attached radio/device is not a " + m_targetTextBox.Text + ".");
+                return false;
+            }
 
             // Unzip and grab jimages
             using (ZipArchive archive = ZipFile.OpenRead(m_zipPath))

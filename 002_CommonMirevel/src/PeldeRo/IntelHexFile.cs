@@ -72,11 +72,6 @@ namespace PeldeRo
 				// get the specified record
 				item = (IntelHexRecord)m_hexRecords[address];
 
-				if(m_prevRecord == null)
-					item = m_firstRecord;
-				else
-					item = (IntelHexRecord)m_hexRecords[m_prevRecord.NextAddress];
-
 				if(item != null)
 				{
 					// store it for the NextRecord function
@@ -119,7 +114,7 @@ namespace PeldeRo
 							// update base address for future records
 							try
 							{
-								if(record.RecordType == IntelHexRecord.START_LIN_ADDR_RECORD)
+								if(record.RecordType == IntelHexRecord.START_LIN_ADDR_RECORD || record.RecordType == IntelHexRecord.EXT_LIN_ADDR_RECORD)
 									baseAddress = record.GetBaseAddress();
 								else
 									if(record.RecordType == IntelHexRecord.DATA_RECORD)

@@ -97,6 +97,10 @@ namespace PeldeRo
 			byte[] baseBytes;
 			int baseAddress;
 
+			// an extended linear address record gives the upper 16 bits of the address
+			if(m_recordType == EXT_LIN_ADDR_RECORD)
+				return ((m_binaryRecord[BASE_ADDRESS_INDEX] << 24) | (m_binaryRecord[BASE_ADDRESS_INDEX + 1] << 16)) & 0x7FFF0000;
+
 			if(m_recordType != START_LIN_ADDR_RECORD)
 				throw new Exception("Cannot get base address from record type " + m_recordType);
 
@@ -169,6 +173,8 @@ namespace PeldeRo
 		{
 			byte offsetValue = 0x37;
 
+			// hex digits may be lower case
+			c = Char.ToUpper(c);
 			if(Char.IsDigit(c))
 				offsetValue = 0x30;
 

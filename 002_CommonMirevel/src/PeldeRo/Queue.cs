@@ -21,7 +21,9 @@ namespace PeldeRo
 		// input must be contiguous
 		internal void Enqueue(byte[] bytes)
 		{
-			if(bytes.Length > SpaceRemaining)
+			// one byte always stays free: a full buffer would have its end index meet its begin
+			// index and read as empty
+			if(bytes.Length >= SpaceRemaining)
 				throw new Exception("Buffer overflow");
 
 			int remainingBytes = bytes.Length;

@@ -697,10 +697,9 @@ namespace PeldeRo
                     }
                 }
 
-                // The buffer is shrunk to one frame and then cleared, so a later packet in the
-                // same call can only fit that many bytes.
-                Array.Resize(ref respData, byteCount);
-                unframedBytes = UnFrame(respData);
+                // Only this frame's bytes are unframed; the buffer keeps its size for the next
+                // packet and is cleared.
+                unframedBytes = UnFrame(respData.Take(byteCount).ToArray());
                 byteCount = 0;
                 Array.Clear(tempData, 0, tempData.Length);
                 Array.Clear(respData, 0, respData.Length);
@@ -739,6 +738,9 @@ namespace PeldeRo
                 }
                 catch
                 {
+                    // The reply is dropped, and the next one starts filling msgData from the
+                    // beginning.
+                    msgDataIx = 0;
                     return false;
                 }
                 msgDataIx += (unframedBytes.Length - 8);
@@ -749,7 +751,7 @@ namespace PeldeRo
             Array.Copy(msgData, msgDataOn, msgDataIx);
             // The index is reset so the next reply starts filling msgData from the beginning.
             msgDataIx = 0;
-            m_sessionManager.AddBytesToMessageFromInputParamter(msgData);
+            m_sessionManager.AddBytesToMessageFromInputParamter(msgDataOn);
             return true;
         }
 

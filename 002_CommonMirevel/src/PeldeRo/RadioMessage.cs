@@ -129,6 +129,7 @@ namespace PeldeRo
             // Starts a 7-byte header in a fresh 1024-byte buffer; commands and parameters are
             // appended after it.
             m_data = new Byte[MAX_MESSAGE_SIZE];
+            m_commandsInMessage = 0;
             m_data[MSG_ID_INDEX] = MSG_ID;
             m_data[MSG_SUBID_INDEX] = MSG_SUBID;
             m_data[MSG_CONTEXT_INDEX] = context;

@@ -60,10 +60,11 @@ namespace PeldeRo
         private SendState             m_sendState;
         private RadioMessage          m_receiveMessage;
         /// <summary>
-        /// Used only by the V1 firmware transfer. If no full 8-byte reply arrives within this time,
-        /// an exception ends the transfer.
+        /// In the V1 firmware transfer, if no full 8-byte reply arrives within this time, an
+        /// exception ends the transfer. A queued message waits this long for its reply.
         /// </summary>
         private TimeSpan              TIMEOUT = new TimeSpan(0, 0, 2);
+        private DateTime              m_responseDeadline;
         /// <summary>
         /// Read by the worker thread and cleared by Disconnect. Every wait loop also tests it so
         /// the thread can stop during a long file transfer.
@@ -150,21 +151,20 @@ namespace PeldeRo
         {
             ThreadStart ts = new ThreadStart(RunSessionThread);
             m_sessionThread = new Thread(ts);
-            m_sessionThread.Start();
 
-            // This is set after Start, so the new thread may briefly run before these values are
-            // assigned. A thread restarted after Disconnect begins with m_stayAlive already false,
-            // so it could exit at once.
+            // Set before Start, so a thread restarted after Disconnect does not see m_stayAlive
+            // still false and exit at once.
             m_stayAlive = true;
             m_sendState = SendState.READY;
+            m_sessionThread.Start();
         }
 
         private void StartReceiveThread()
         {
             ThreadStart ts = new ThreadStart(RunReceiveThread);
            m_sessionThread = new Thread(ts);
-            m_sessionThread.Start();
             m_stayAlive = true;
+            m_sessionThread.Start();
         }
 
         private void RunSessionThread()
@@ -248,7 +248,11 @@ namespace PeldeRo
         private void CheckSendQueue()
         {
             // Only one ordinary message is in flight at a time. The next one waits until
-            // AddBytesToMessage sees a response and sets READY again.
+            // AddBytesToMessage sees a response and sets READY again, or until TIMEOUT has passed.
+            if (m_sendState == SendState.WAITING_FOR_RESPONSE && DateTime.Now > m_responseDeadline)
+            {
+                m_sendState = SendState.READY;
+            }
             if (m_sendState == SendState.READY)
             {
                 lock (m_lockSendQueue)
@@ -267,6 +271,7 @@ namespace PeldeRo
                         {
                             m_serialInterface.SendMessage(message);
                             m_sendState = SendState.WAITING_FOR_RESPONSE;
+                            m_responseDeadline = DateTime.Now + TIMEOUT;
                         }
                     }
                 }
@@ -306,7 +311,10 @@ namespace PeldeRo
                 if (bytesread > 0)
                 {
                     Array.Resize(ref data, bytesread);
-                    m_receiveQueue.Enqueue(data);
+                    lock (m_lockRecvQueue)
+                    {
+                        m_receiveQueue.Enqueue(data);
+                    }
                 }
             }
             else 
@@ -314,7 +322,10 @@ namespace PeldeRo
                 byte[] data = m_serialInterface.Read();
                 if (data != null)
                 {
-                    m_receiveQueue.Enqueue(data); 
+                    lock (m_lockRecvQueue)
+                    {
+                        m_receiveQueue.Enqueue(data);
+                    }
                 }
             }
         }
@@ -421,7 +432,7 @@ namespace PeldeRo
 
                     m_serialInterface.SendHexRecord(hexFileRecord);
                     BlockUntilResponse_V1();
-                    fileComplete = EvaluateResponse();
+                    fileComplete = EvaluateResponse(hexFile);
                     // This counts records sent so far for progress display. Each message adds up
                     // to 16.
                     message.HexRecordsComplete += totalRecordsInMsg;
@@ -430,7 +441,7 @@ namespace PeldeRo
             }
         }
 
-        private bool EvaluateResponse()
+        private bool EvaluateResponse(IntelHexFile hexFile)
         {
             bool fileTranferComplete = false;
 
@@ -450,9 +461,9 @@ namespace PeldeRo
                     fileTranferComplete = true;        //end of a successful file write
                     break;
 
-                // A restart request also ends the loop. The file is not sent again from here.
+                // A restart request sends the file again from its first record.
                 case RESP_CODE_RESTART:
-                    fileTranferComplete = true;
+                    hexFile.Initialize();
                     break;
 
                 case RESP_CODE_NEXT:                //send next set of records
@@ -475,8 +486,9 @@ namespace PeldeRo
                 // so the transfer runs without a radio.
                 if (m_radioInterface.TestMode == RadioInterface.OperationMode.SimulateResponseMessage)
                 {
-                    byte[] responseMessage = { 0, 0, 0, 0, 0, 0, 0, RESP_CODE_NEXT };
+                    byte[] responseMessage = { 0, RESP_CODE_OK, 0, 0, 0, 0, 0, RESP_CODE_NEXT };
                     m_receiveQueue.Enqueue(responseMessage);
+                    responseReceived = true;
                 }
                 else if (m_receiveQueue.Length >= 8 && m_stayAlive)
                 {
@@ -640,9 +652,9 @@ namespace PeldeRo
                     break;
 
                 case RESTART_DOWNLOAD:
-                    // A number past the end of the file makes GetRecord start over from the
-                    // beginning.
-                    record = hexFile.GetRecord(Int32.MaxValue - 2);     //this will trigger the GetRecord function to start over from beginning of the file
+                    // Starts over from the beginning of the file.
+                    hexFile.Initialize();
+                    record = hexFile.GetNextRecord();
                     m_serialInterface.SendHexRecord(record.BinaryRecord);
                     break;
 

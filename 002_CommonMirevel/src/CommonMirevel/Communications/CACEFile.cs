@@ -65,7 +65,7 @@ namespace CommonMirevel.Communications
         /// <summary>
         /// Returns true only if an end-of-file record was reached and the hash of the data bytes,
         /// in file order, matches the header. Any line not starting with ':', or any record with a
-        /// bad checksum, stops parsing and leaves m_validFile as it was.
+        /// bad checksum, stops parsing and leaves m_validFile false.
         /// </summary>
         public bool ParseFile(FileStream stream)
         {
@@ -76,6 +76,7 @@ namespace CommonMirevel.Communications
 
             m_caceHexRecords.Clear();
             m_currentIndex = 0;
+            m_validFile = false;
 
             string line;
 

@@ -470,17 +470,14 @@ namespace CommonMirevel.Communications
         public const byte CC_IMM_VOLUME_CONTROL = 0x11;
 
         public const byte CC_IMM_ENTER_IMAGE_UPDATE_MODE = 0x18;
-        /// <summary>
-        /// Shares the value 0x19 with CC_IMM_DISABLE_UI below, so a receiver cannot tell these two
-        /// apart by value alone.
-        /// </summary>
+
         public const byte CC_IMM_RESET_RADIO = 0x19;
 
         /// <summary>
         /// CC_IMM_DISABLE_UI
         /// 1 data(value: 0xaa)
         /// </summary>
-        public const byte CC_IMM_DISABLE_UI = 0x19;
+        public const byte CC_IMM_DISABLE_UI = 0x1a;
 
         /// <summary>
         /// 0 for MIC and 1 for Switch
@@ -712,11 +709,7 @@ namespace CommonMirevel.Communications
 
         public const byte CC_CFG_TX_SECURE_MODE = 0x4d;
 
-        /// <summary>
-        /// Shares 0x43 with CC_CFG_ENABLE_EMERGENCY_MODE, so the radio receives the same code for
-        /// both.
-        /// </summary>
-        public const byte CC_CFG_SILENT_MODE = 0x43;
+        public const byte CC_CFG_SILENT_MODE = 0x4e;
 
         public const byte CC_CFG_TX_LOW_POWER = 0x4f;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.IO.Ports;
 using System.Net.Sockets;
 using System.Threading;
@@ -65,9 +66,9 @@ namespace CommonMirevel.Communications
             if (m_isConnected)
             {
                 m_isConnected = false;
-                // Only clears the flag; the thread stops after its current pass without being
-                // joined.
+                // The thread finishes its current pass before the device is closed.
                 m_isCommThreadAlive = false;
+                m_commThread.Join();
                 m_jayhawkUSBDevice.Close();
             }
         }
@@ -117,8 +118,8 @@ namespace CommonMirevel.Communications
 
 
         /// <summary>
-        /// Polls without sleeping. One buffer and one message object are reused for every callback,
-        /// so the receiver must copy the data before the next read.
+        /// Polls without sleeping. One message object is reused for every callback, so the
+        /// receiver must copy the data before the next read.
         /// </summary>
         private void RunCommThread()
         {
@@ -130,9 +131,11 @@ namespace CommonMirevel.Communications
             {
                 if (CheckSending())
                 {
-                    if (m_jayhawkUSBDevice.ReadBlock(ref buffer, 256) > 0)
+                    int length = m_jayhawkUSBDevice.ReadBlock(ref buffer, 256);
+                    if (length > 0)
                     {
-                        message.MessageData = buffer;
+                        // Only the bytes of this reply are passed on.
+                        message.MessageData = buffer.Take(length).ToArray();
 
                         m_CommsCallbacks.MessageReceived(message);
                     }

@@ -129,6 +129,15 @@ namespace CommonMirevel.Communications
                     m_comms.Disconnect();
                 }
 
+                if( m_deviceType == MirevelUSB.USBDevice.DeviceType.SAVANNA )
+                {
+                    // If we were connected to Savanna, a set addressing still waiting on the timer
+                    // is dropped and SetAddressing( false ) resets variables and unlocks the set
+                    // address button, whatever type comes next.
+                    m_savannaSetAddressingTimer.Enabled = false;
+                    m_savannaComms.SetAddressing( false );
+                }
+
                 switch( deviceType )
                 {
                     case MirevelUSB.USBDevice.DeviceType.JAYHAWK:
@@ -157,13 +166,6 @@ namespace CommonMirevel.Communications
                     default:
                     {
                         // Use the dummy comms.
-                        if( m_deviceType == MirevelUSB.USBDevice.DeviceType.SAVANNA )
-                        {
-                            // If we were connected to Savanna, we have to call SetAddressing( false ) to reset
-                            // variables and unlock the set address button.
-                            m_savannaComms.SetAddressing( false );
-                        }
-
                         m_comms = m_dummyComms;
                         break;
                     }
@@ -379,7 +381,7 @@ namespace CommonMirevel.Communications
         public event RadioExceptionEventHandler OnRadioExceptionEvent;
         
         public delegate void CommTimeoutEventHandler( object radioComms, Common.CommTimeoutEventArgs eventArgs );
-        public event CommTimeoutEventHandler OnCommTimeoutEvent;
+        public event CommTimeoutEventHandler OnCommTimeoutEvent = delegate{};
         
         public delegate void MessageSentEventHandler( object comms, EventArgs eventArgs );
         /// <summary>

@@ -191,6 +191,7 @@ namespace CommonMirevel.Communications
         private bool CheckSending(out bool isResponseExpected)
         {
             bool isSent = false;
+            bool isWriteFailed = false;
             isResponseExpected = false;
 
             lock (m_sendQLock)
@@ -207,14 +208,20 @@ namespace CommonMirevel.Communications
                     catch (System.TimeoutException)
                     {
                         isSent = false;
-                        RaiseCommTimeoutEvent(false);
+                        isWriteFailed = true;
                     }
                     catch (System.IO.IOException)
                     {
                         isSent = false;
-                        RaiseCommTimeoutEvent(false);
+                        isWriteFailed = true;
                     }
                 }
+            }
+
+            // Raised outside the lock: a listener may send or disconnect, which takes the lock.
+            if (isWriteFailed)
+            {
+                RaiseCommTimeoutEvent(false);
             }
 
             return isSent;

@@ -228,9 +228,8 @@ namespace CommonMirevel.Communications
 		/// <summary>Disconnects from the Savanna radio, closing the socket</summary>
 		public void Disconnect()
 		{
-			// Throws NullReferenceException if Connect was never reached, because m_tcpClient is
-			// still null.
-			if (m_tcpClient.Connected)
+			// m_tcpClient is still null if Connect was never reached.
+			if (m_tcpClient != null && m_tcpClient.Connected)
 			{
 				m_tcpClient.GetStream().Close();
 
@@ -246,6 +245,10 @@ namespace CommonMirevel.Communications
 			try
 			{
 				Disconnect();
+
+				// Main connection bytes still buffered are not handed to the monitor's reader.
+				m_readBufferDataLength = m_readBuffer.Length;
+				m_readBufferIndex = m_readBufferDataLength;
 
 				m_monitoringTcpClient = new TcpClient();
 				m_monitoringTcpClient.Connect(SavannaComms.RadioIPAddress, SavannaComms.IP_PORT);
@@ -267,14 +270,19 @@ namespace CommonMirevel.Communications
 		/// <summary>Stops monitoring packet over port 65535</summary>
 		public void StopMonitoring()
 		{
+			// A monitor connection the radio dropped is closed too.
 			if (m_monitoringTcpClient.Connected)
 			{
 				m_monitoringTcpClient.GetStream().Close();
-				m_monitoringTcpClient.Close();
-
-				// Restores the main connection that StartMonitoring closed.
-				Connect();
 			}
+			m_monitoringTcpClient.Close();
+
+			// Monitor bytes still buffered are not handed to the main connection's reader.
+			m_readBufferDataLength = m_readBuffer.Length;
+			m_readBufferIndex = m_readBufferDataLength;
+
+			// Restores the main connection that StartMonitoring closed.
+			Connect();
 		}
 
 		/// <summary>This is the guts of receiving bytes from the Savanna.  It gets more bytes if none are already buffered.<br></br>
@@ -334,8 +342,8 @@ namespace CommonMirevel.Communications
 		/// If the connection is lost, it reinitializes the buffer.</summary>
 		public byte GetMonitorByte(out bool isByteRead)
 		{
-			// Shares m_readBuffer and its indexes with GetByte, so bytes buffered by one reader
-			// can be returned by the other.
+			// Shares m_readBuffer and its indexes with GetByte; StartMonitoring and StopMonitoring
+			// empty it when they switch connections.
 			byte recvByte = 0;
 			isByteRead = true;
 
@@ -364,7 +372,7 @@ namespace CommonMirevel.Communications
 				{
 					isByteRead = false;
 				}
-				catch (System.ObjectDisposedException)
+				catch (System.InvalidOperationException)
 				{
 					isByteRead = false;
 				}
@@ -397,8 +405,7 @@ namespace CommonMirevel.Communications
         /// <summary>Sends a byte array to the radio</summary>
         public void SendBytes(byte[] buffer)
         {
-            // Write errors are swallowed, so CheckSending reports the message as sent even when
-            // the write failed.
+            // A failed write reaches CheckSending as an IOException.
             try
             {
                 NetworkStream stream = m_tcpClient.GetStream();
@@ -407,11 +414,9 @@ namespace CommonMirevel.Communications
                     stream.Write(buffer, 0, buffer.Length);
                 }
             }
-            catch (System.IO.IOException)
+            catch (System.InvalidOperationException e)
             {
-            }
-            catch (System.InvalidOperationException)
-            {
+                throw new System.IO.IOException(e.Message, e);
             }
         }
 
