@@ -145,6 +145,17 @@ namespace Tests
         }
 
         [Fact]
+        public void MonitoringWithNoRadioFailsCleanly()
+        {
+            SavannaCommsIO io = new SavannaCommsIO();
+            bool isByteRead;
+
+            Assert.False(io.StartMonitoring());
+            io.GetMonitorByte(out isByteRead);
+            Assert.False(isByteRead);
+        }
+
+        [Fact]
         public void LeavingSavannaForJayhawkResetsAddressingAndCancelsTheTimer()
         {
             List<bool> starts = new List<bool>();

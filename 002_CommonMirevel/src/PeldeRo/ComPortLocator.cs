@@ -53,11 +53,14 @@ namespace PeldeRo
 						if(usbKey != null)
 						{
 							// need to rescan sub keys
-							if(retVal = CheckSubKeys(usbKey, model))
+							retVal = CheckSubKeys(usbKey, model);
+							usbKey.Close();
+							if(retVal)
 								break;
 						}
 					}
 				}
+				lmkey.Close();
 			}
 				
 			return retVal;
@@ -77,6 +80,7 @@ namespace PeldeRo
 
 					// watch out for Invalid Argument exceptions - if so get a new name - then let the exception be seen
 					string keyValue = key1.GetValue(FRIENDLY_NAME, null) as string;
+					key1.Close();
 					if(keyValue != null)
 					{
 						if(IsOurRadio(keyValue, model))

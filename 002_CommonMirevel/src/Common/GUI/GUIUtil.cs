@@ -98,6 +98,7 @@ namespace Common.GUI
 			// clean up
 			textBrush.Dispose();
 			selectTextBrush.Dispose();
+			stringFormat.Dispose();
 		}
 
 		//***********************************************************************
