@@ -889,7 +889,7 @@ namespace AlignmentData
                     case (byte)Category.IFTuneMatch:
                         if (i + (int)CategoryLength.IFTuneMatch <= RawData.Length)
                         {
-                            IFTuneMatch.LoadPacket(softwareCategory, category, dataLength, (byte)(RawData[i]));
+                            IFTuneMatch.LoadPacket(softwareCategory, category, dataLength, RawData[i]);
                         }
                         break;
                     case (byte)Category.WidebandSquelchThreshold:
@@ -1062,7 +1062,7 @@ namespace AlignmentData
             RawData[i++] = (byte)'K';
             RawData[i++] = (byte)'N';
             RawData[i++] = (byte)'G';
-            RawData[i++] = (byte)0x01;
+            RawData[i++] = 0x01;
             RawData[i++] = 0;	//This is supposed to be the version of the file format, but we Never set it
             // Byte 5 must stay 0 until the sum is taken at the end of this method.
             RawData[i++] = 0;	//Place for the checksum

@@ -108,7 +108,7 @@ namespace PeldeRo
 			Array.Copy(m_binaryRecord, BASE_ADDRESS_INDEX, baseBytes, 0, 4);
 			Array.Reverse(baseBytes);
 
-			baseAddress = (int)BitConverter.ToInt32(baseBytes, 0);
+			baseAddress = BitConverter.ToInt32(baseBytes, 0);
 
 			// base address is on a 64K boundary - zero out the 4 lower 0s and the two upper FFs
 			// leaving an effective base address of 0xXXXX0000
@@ -122,7 +122,7 @@ namespace PeldeRo
 		// visit by 4 bytes, reverse, and write back all 4 bytes (CRC does not care if we reverse these bytes
 		internal void ReverseDataBlocks()
 		{
-			int dataSize = (int)m_binaryRecord[DATA_SIZE_INDEX];
+			int dataSize = m_binaryRecord[DATA_SIZE_INDEX];
 			int dataIndex;
 			int i;
 
@@ -166,7 +166,7 @@ namespace PeldeRo
 				m_binaryRecord[binaryIndex++] += ToHex(chars[byteCount]);
 			}
 
-			m_recordType = (int)m_binaryRecord[RECORD_TYPE_INDEX];
+			m_recordType = m_binaryRecord[RECORD_TYPE_INDEX];
 		}
 
 		private byte ToHex(char c)

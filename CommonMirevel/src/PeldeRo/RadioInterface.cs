@@ -340,8 +340,8 @@ namespace PeldeRo
 
             ushort crcResult = 0;
             CheckSum crc = new CheckSum();
-            Byte[] packet = new Byte[128];
-            double packetCount = (double)length / 120.0;
+            Byte[] packet = new Byte[MAX_MESSAGE_SIZE];
+            double packetCount = length / 120.0;
             int numPackets = (int)Math.Ceiling(packetCount);
             int dataIx = 0;
             // Packet numbers are 1-based; the last packet carries number == total.
@@ -359,7 +359,7 @@ namespace PeldeRo
             {
                 // Each pass takes the rest of the data, capped at 120 bytes, so header, payload
                 // and CRC fit the 128-byte packet buffer.
-                payloadSize = (((int)length - dataIx) > 120) ? 120 : ((int)length - dataIx);
+                payloadSize = ((length - dataIx) > 120) ? 120 : (length - dataIx);
                 // Packet type
                 packet[0] = 1;
                 // Client ID MSB
@@ -572,7 +572,7 @@ namespace PeldeRo
                 // frame and check crc on response
                 Byte[] unframedBytes = UnFrame(packet);
                 // The last two unframed bytes are the CRC, high byte first.
-                receivedCrc = (ushort)(((ushort)unframedBytes[unframedBytes.Length - 2] << 8) | ((ushort)unframedBytes[unframedBytes.Length - 1]));
+                receivedCrc = (ushort)((unframedBytes[unframedBytes.Length - 2] << 8) | unframedBytes[unframedBytes.Length - 1]);
 
                 // error check packet
                 if (crc.CalcCrc(unframedBytes, unframedBytes.Length - 2, 0) != receivedCrc)
@@ -705,7 +705,7 @@ namespace PeldeRo
                 Array.Clear(respData, 0, respData.Length);
 
                 // frame and check crc on response
-                receivedCrc = (ushort)(((ushort)unframedBytes[unframedBytes.Length - 2] << 8) | ((ushort)unframedBytes[unframedBytes.Length - 1]));
+                receivedCrc = (ushort)((unframedBytes[unframedBytes.Length - 2] << 8) | unframedBytes[unframedBytes.Length - 1]);
 
                 // error check packet
                 CheckSum crc = new CheckSum();

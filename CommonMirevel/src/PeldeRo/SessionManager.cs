@@ -447,7 +447,7 @@ namespace PeldeRo
 
             // BlockUntilResponse_V1 has already made sure exactly 8 bytes are queued. Byte 1 is
             // the status and byte 7 the response code.
-            byte[] responseMessage = (byte[])m_receiveQueue.Dequeue(8);
+            byte[] responseMessage = m_receiveQueue.Dequeue(8);
             int responseCode = responseMessage[7];
 
             if (responseMessage[1] != RESP_CODE_OK)
@@ -498,7 +498,7 @@ namespace PeldeRo
                     Logger.Log("Response data:");
                     // The queued bytes are taken out only to log them, then put back, so
                     // EvaluateResponse still finds them.
-                    byte[] bytes = (byte[])m_receiveQueue.Dequeue(m_receiveQueue.Length);
+                    byte[] bytes = m_receiveQueue.Dequeue(m_receiveQueue.Length);
                     Logger.Log(bytes);
                     m_receiveQueue.Enqueue(bytes);
                     if (m_receiveQueue.Length > 8)      //there is extra data in the reply message
@@ -677,7 +677,7 @@ namespace PeldeRo
 
         private byte[] ReadBootloaderMessage()
         {
-            byte[] message = (byte[])m_receiveQueue.Dequeue(MIN_MSG_SIZE_SR2);
+            byte[] message = m_receiveQueue.Dequeue(MIN_MSG_SIZE_SR2);
 
             if (message[0] != 0x3A)
             {
@@ -694,7 +694,7 @@ namespace PeldeRo
                 }
                 if (m_stayAlive)
                 {
-                    byte[] address = (byte[])m_receiveQueue.Dequeue(4);
+                    byte[] address = m_receiveQueue.Dequeue(4);
                     // The 6-byte result keeps the command in byte 1 and the address in bytes 2 to
                     // 5, which is where ProcessBootloaderMessage reads them.
                     message = new byte[MIN_MSG_SIZE_SR2 + 4]; //temporarily put four bytes (the address) onto the end of the two-byte message
@@ -723,7 +723,7 @@ namespace PeldeRo
                 return;
             }
 
-            byte[] bytes = (byte[])m_receiveQueue.Dequeue(2); //get first two bytes of message
+            byte[] bytes = m_receiveQueue.Dequeue(2); //get first two bytes of message
             if (bytes[0] != 0x3A)
             {
                 throw new Exception("BOOTLOADER SIMULATOR ERROR - mark character not found");
@@ -731,8 +731,8 @@ namespace PeldeRo
 
             // The length byte plus 4 more bytes are read after the 2-byte header. Byte 2 of that
             // block is used as the record type.
-            int mysteryBullshitBytes = bytes[1] + 4;
-            while ((m_receiveQueue.Length < mysteryBullshitBytes) && m_stayAlive)
+            int remainingRecordBytes = bytes[1] + 4;
+            while ((m_receiveQueue.Length < remainingRecordBytes) && m_stayAlive)
             {
                 CheckReceivePort();
                 Thread.Sleep(1);
@@ -742,23 +742,23 @@ namespace PeldeRo
                 return;
             }
 
-            bytes = (byte[])m_receiveQueue.Dequeue(mysteryBullshitBytes);
+            bytes = m_receiveQueue.Dequeue(remainingRecordBytes);
 
             switch (bytes[2])
             {
-                case 0x05: //send_address
+                case START_MESSAGE: //send_address
                     Array.Reverse(bytes, 3, 4);
                     m_testBaseAddress = BitConverter.ToInt32(bytes, 3);
-                    m_serialInterface.SendHexRecord(new byte[2] { 0x3A, 0x01 });
+                    m_serialInterface.SendHexRecord(new byte[2] { 0x3A, SEND_NEXT_RECORD });
                     break;
-                case 0x04: //restart
-                    m_serialInterface.SendHexRecord(new byte[2] { 0x3A, 0x01 });
+                case EXT_LIN_ADDR:
+                    m_serialInterface.SendHexRecord(new byte[2] { 0x3A, SEND_NEXT_RECORD });
                     break;
-                case 0x00: //file begin
-                    m_serialInterface.SendHexRecord(new byte[2] { 0x3A, 0x01 });
+                case DATA:
+                    m_serialInterface.SendHexRecord(new byte[2] { 0x3A, SEND_NEXT_RECORD });
                     break;
-                case 0x01: //file end
-                    m_serialInterface.SendHexRecord(new byte[2] { 0x3A, 0x03 });
+                case EOF: //file end
+                    m_serialInterface.SendHexRecord(new byte[2] { 0x3A, DOWNLOAD_COMPLETE });
                     break;
                 case 0x02: //not sure what this might be
                     break;
@@ -785,7 +785,7 @@ namespace PeldeRo
                 {
                     return null;
                 }
-                return (byte[])m_receiveQueue.Dequeue(byteCount);
+                return m_receiveQueue.Dequeue(byteCount);
             }
         }
 
@@ -797,7 +797,7 @@ namespace PeldeRo
                 {
                     return null;
                 }
-                return (byte[])m_receiveQueue.Dequeue(1);
+                return m_receiveQueue.Dequeue(1);
             }
         }
     }

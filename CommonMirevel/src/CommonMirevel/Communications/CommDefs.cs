@@ -245,8 +245,8 @@ namespace CommonMirevel.Communications
         /// Written in decimal, unlike the hex values above: 32 is 0x20 and 33 is 0x21, continuing
         /// the sequence.
         /// </summary>
-        public const Byte CONFIG_SUBCODE_GET_CACE_VERSION = (Byte)32;
-        public const Byte CONFIG_SUBCODE_CACE_VERSION = (Byte)33;   // Shawnee UHF2 Band AES device version is supported.
+        public const Byte CONFIG_SUBCODE_GET_CACE_VERSION = 32;
+        public const Byte CONFIG_SUBCODE_CACE_VERSION = 33;   // Shawnee UHF2 Band AES device version is supported.
 
         // data alignment commands opcodes and subcode
         public const Byte DATA_ALIGNMENT_OPCODE = 0x05;
@@ -784,8 +784,8 @@ namespace CommonMirevel.Communications
         /// <summary>
         /// 47 and 48 are decimal for 0x2F and 0x30, continuing after 0x2E.
         /// </summary>
-        public const byte CC_MFG_CAL_VERSION_INFO_STRING = (Byte)47;
-        public const byte CC_MFG_CAL_IF_TUNE_MATCH = (Byte)48;  // Bug2114: PC SW received CC_MFG_CAL_IF_TUNE_MATCH from DGP8X+.
+        public const byte CC_MFG_CAL_VERSION_INFO_STRING = 47;
+        public const byte CC_MFG_CAL_IF_TUNE_MATCH = 48;  // Bug2114: PC SW received CC_MFG_CAL_IF_TUNE_MATCH from DGP8X+.
     }
 
 }

@@ -116,11 +116,11 @@ namespace CommonMirevel.Communications
             for ( int i = 0; i < numCommands; ++i )
             {
                 // Parse the message for all of the commands.
-                int commandNumber = (int)( messageData[commandIndex + COMMAND_OFFSET_COMMAND_NUMBER] );
+                int commandNumber = messageData[commandIndex + COMMAND_OFFSET_COMMAND_NUMBER];
                 // BitConverter follows machine byte order, which is little-endian on the Windows
                 // targets used here.
-                int commandCode = (int)( BitConverter.ToUInt16( messageData, commandIndex + COMMAND_OFFSET_COMMAND_CODE ) );
-                int numParameters = (int)( messageData[commandIndex + COMMAND_OFFSET_NUM_PARAMETERS] );
+                int commandCode = BitConverter.ToUInt16( messageData, commandIndex + COMMAND_OFFSET_COMMAND_CODE );
+                int numParameters = messageData[commandIndex + COMMAND_OFFSET_NUM_PARAMETERS];
                 int parameterIndex = commandIndex + COMMAND_OFFSET_PARAMETERS;
 
                 if(i > 0)
@@ -151,7 +151,7 @@ namespace CommonMirevel.Communications
             String[] parameters = new String[numParameters];
             for ( int i = 0; i < numParameters; ++i )
             {
-                int parameterType = (int)messageData[parameterIndex];
+                int parameterType = messageData[parameterIndex];
                 // An unknown type leaves its entry null and does not move parameterIndex, so the
                 // rest of the message is read from the wrong place.
                 switch ( parameterType )
@@ -164,7 +164,7 @@ namespace CommonMirevel.Communications
                     }
                     case PARAMETER_TYPE_INT_16:
                     {
-                        int value = (int)( BitConverter.ToUInt16( messageData, parameterIndex + PARAMETER_OFFSET_PARAMETER_START ) );
+                        int value = BitConverter.ToUInt16( messageData, parameterIndex + PARAMETER_OFFSET_PARAMETER_START );
                         parameters[i] = value.ToString();
                         parameterIndex += PARAMETER_LENGTH_INT_16;
                         break;
@@ -178,7 +178,7 @@ namespace CommonMirevel.Communications
                     }
                     case PARAMETER_TYPE_STRING:
                     {
-                        int numBytes = (int)( BitConverter.ToUInt16( messageData, parameterIndex + PARAMETER_OFFSET_PARAMETER_START ) );
+                        int numBytes = BitConverter.ToUInt16( messageData, parameterIndex + PARAMETER_OFFSET_PARAMETER_START );
                         ASCIIEncoding encoding = new ASCIIEncoding();
                         // Assumes one char per byte in ASCII, so numChars equals numBytes and the
                         // advance below matches the bytes read.
